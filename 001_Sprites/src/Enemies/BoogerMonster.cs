@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Windows;
+using MedievalTowerDefense.PathsAndZones;
+using SpriteLibrary;
+using SpriteLibrary.EffectSprites;
+
+namespace MedievalTowerDefense.Sprites
+{
+    public class BoogerMonster : Enemy
+    {
+        public BoogerMonster(List<Point3d> path) : base(path)
+        {
+            StateVisualProviders.Add(0, new VisualProvider(0, ImageSourceCache.GetImageSource("BoogerMonster")));
+            SetFootprint(7, 8, 47, 42);
+            SetScale(Defaults.Scale);
+            RotationalVelocityDegreesPerSecond = 400;
+            ZIndex = 0;
+            ReScale();
+        }
+    }
+}

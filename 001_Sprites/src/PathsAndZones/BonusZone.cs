@@ -1,0 +1,11 @@
+using System.Windows;
+using SpriteLibrary;
+
+namespace MedievalTowerDefense.PathsAndZones
+{
+    public enum BonusZoneType
+    {
+        Multiply,
+        Add
+    }
+}

@@ -1,0 +1,11 @@
+namespace MedievalTowerDefense.Sprites
+{
+    public enum TargetPriority
+    {
+        Closest,
+        First,
+        Last,
+        Strongest,
+        Weakest
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows;
+
+namespace MedievalTowerDefense.Sprites
+{
+    public enum PlacementConstraint
+    {
+        PathOnly,
+        NotOnPath
+    }
+}

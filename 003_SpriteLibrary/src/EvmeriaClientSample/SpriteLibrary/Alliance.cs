@@ -1,0 +1,8 @@
+namespace SpriteLibrary
+{
+    public enum Alliance
+    {
+        Good,
+        Bad,
+    }
+}
