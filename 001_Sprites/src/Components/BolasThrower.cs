@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using TowerDefense.Components;
 using MedievalTowerDefense.PathsAndZones;
 using SpriteLibrary;
 
@@ -154,7 +153,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite s in GameState.Enemies)
                     {
                         if (SpriteLibrary.MathUtils.SpriteIsWithinRect(s, range)
-                            && s.Interaction == SpriteInteractionState.Normal && s.Boost >= 1)
+                            && s.Interaction == SpriteInteractionState.Active && s.Boost >= 1)
                         {
                             if (!(MathUtils.DistanceBetweenSpriteCenters(this, s) > 
                                 AttackRange + s.FootPrint.Width / 2)                                )
@@ -182,7 +181,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite s in GameState.Enemies)
                     {
                         if (SpriteLibrary.MathUtils.SpriteIsWithinRect(s, range)
-                            && s.Interaction == SpriteInteractionState.Normal && s.Boost >= 1)
+                            && s.Interaction == SpriteInteractionState.Active && s.Boost >= 1)
                         {
                             if (!(MathUtils.DistanceBetweenSpriteCenters(this, s) > 
                                 AttackRange + s.FootPrint.Width / 2))
@@ -209,7 +208,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite s in GameState.Enemies)
                     {
                         if (SpriteLibrary.MathUtils.SpriteIsWithinRect(s, range)
-                            && s.Interaction == SpriteInteractionState.Normal && s.Boost >= 1)
+                            && s.Interaction == SpriteInteractionState.Active && s.Boost >= 1)
                         {
                             if (!(MathUtils.DistanceBetweenSpriteCenters(this, s) > 
                                 AttackRange + s.FootPrint.Width / 2))
@@ -236,7 +235,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite s in GameState.Enemies)
                     {
                         if (SpriteLibrary.MathUtils.SpriteIsWithinRect(s, range)
-                            && s.Interaction == SpriteInteractionState.Normal && s.Boost >= 1)
+                            && s.Interaction == SpriteInteractionState.Active && s.Boost >= 1)
                         {
                             if (!(MathUtils.DistanceBetweenSpriteCenters(this, s) > 
                                 AttackRange + s.FootPrint.Width / 2))
@@ -263,7 +262,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite s in GameState.Enemies)
                     {
                         if (SpriteLibrary.MathUtils.SpriteIsWithinRect(s, range)
-                            && s.Interaction == SpriteInteractionState.Normal && s.Boost >= 1)
+                            && s.Interaction == SpriteInteractionState.Active && s.Boost >= 1)
                         {
                             if (!(MathUtils.DistanceBetweenSpriteCenters(this, s) > 
                                 AttackRange + s.FootPrint.Width / 2))

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using MedievalTowerDefense.PathsAndZones;
 using SpriteLibrary;
-using SpriteLibrary.EffectSprites;
 
 namespace MedievalTowerDefense.Sprites
 {

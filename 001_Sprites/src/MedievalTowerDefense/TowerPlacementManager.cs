@@ -78,7 +78,7 @@ namespace MedievalTowerDefense
         {
 
             Tower = (Tower)Activator.CreateInstance(TowerSelectionType);
-            Tower.Interaction = SpriteInteractionState.InActive;
+            Tower.Interaction = SpriteInteractionState.Ignore;
             GameState.Select(Tower);
 
             UpdateMousePosition(LastPosition);
@@ -118,7 +118,7 @@ namespace MedievalTowerDefense
             
             if (Tower.PlacementConstraint == PlacementConstraint.NotOnPath)
                 onPath = PathAndZoneFactory.CurrentNoBuildZones.Any(z => z.IntersectsWithSprite(Tower));
-            else if (Tower.PlacementConstraint == PlacementConstraint.OnPath)
+            else if (Tower.PlacementConstraint == PlacementConstraint.PathOnly)
                 onPath = (!PathAndZoneFactory.CurrentNoBuildZones.Any(z => z.IntersectsWithSprite(Tower)));
 
             bool intersectsWithExisting = GameState.Towers.Any(t=> (t !=Tower) && t.SpriteIsWithinRect(towerRect));
@@ -131,7 +131,7 @@ namespace MedievalTowerDefense
             if (TowerSelectionType == null)
                 return false;
 
-            Tower te = Defaults.GetTower(TowerSelectionType, 0);
+            TowerDefault te = Defaults.GetTower(TowerSelectionType, 0);
 
             return GameState.Points >= te.Cost;
         }

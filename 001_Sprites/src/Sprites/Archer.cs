@@ -48,9 +48,9 @@ namespace MedievalTowerDefense.Sprites
             var standingImageProvider = new VisualProvider(0.0, new[] { ImageSourceCache.GetImageSource("ArcherFrame1") });
             var shootingProvider = new VisualProvider(16.0, new[] { ImageSourceCache.GetImageSource("ArcherFrame1"), ImageSourceCache.GetImageSource("ArcherFrame2"), ImageSourceCache.GetImageSource("ArcherFrame3"), ImageSourceCache.GetImageSource("ArcherFrame4"), 
                                                                    ImageSourceCache.GetImageSource("ArcherFrame5"), ImageSourceCache.GetImageSource("ArcherFrame6"), ImageSourceCache.GetImageSource("ArcherFrame7"), ImageSourceCache.GetImageSource("ArcherFrame8") }, 3);
-            StateVisualProviders.Add(SpriteDrawState.Secondary, shootingProvider);
-            StateVisualProviders.Add(SpriteDrawState.Primary, standingImageProvider);
-            DrawState = SpriteDrawState.Primary;
+            StateVisualProviders.Add(SpriteDrawState.Attacking, shootingProvider);
+            StateVisualProviders.Add(SpriteDrawState.Normal, standingImageProvider);
+            DrawState = SpriteDrawState.Normal;
             shootingProvider.AutoRepeat = false;
 
             // For our nerd logic -- we need to know when the bow fires an arrow.
@@ -129,7 +129,7 @@ namespace MedievalTowerDefense.Sprites
         /// <param name="e">Not used</param>
         private void shootingProvider_StateHasEnded(object sender, EventArgs e)
         {
-            DrawState = SpriteDrawState.Primary;
+            DrawState = SpriteDrawState.Normal;
             Attacking = false;
             if(Level > 0)
             {
@@ -142,9 +142,9 @@ namespace MedievalTowerDefense.Sprites
             base.Attack();
 
             // Start the shooting animation.  Which will in turn fire the arrow.
-            if (DrawState != SpriteDrawState.Secondary)
+            if (DrawState != SpriteDrawState.Attacking)
             {
-                DrawState = SpriteDrawState.Secondary;
+                DrawState = SpriteDrawState.Attacking;
             }
 
             FireAdornment.Hide();

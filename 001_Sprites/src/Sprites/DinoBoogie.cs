@@ -11,7 +11,7 @@ namespace MedievalTowerDefense.Sprites
         public DinoBoogie(List<Point3d> path) : base(path)
         {
             // Enemy logo image.
-            StateVisualProviders.Add(SpriteDrawState.Primary, new VisualProvider(0.0, new[] { ImageSourceCache.GetImageSource("DinoBoogie") }));
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(0.0, new[] { ImageSourceCache.GetImageSource("DinoBoogie") }));
 
             // Construct a footprint (calibrated to "full scale")
             SetFootprint(3.0, 4.0, 43.0, 39.0);

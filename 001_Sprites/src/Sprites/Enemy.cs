@@ -166,7 +166,7 @@ namespace MedievalTowerDefense.Sprites
                 {
                     // Should be removed from the world, so no longer tracked or rendered.
                     Visual.Visibility = Visibility.Collapsed;
-                    Interaction = SpriteInteractionState.Ignores;
+                    Interaction = SpriteInteractionState.Ignore;
                     if (Boost!=1.0) // If we had a knock back, but we are killed, oh well...
                     {
                         Boost = 1.0;

@@ -27,7 +27,7 @@ namespace MedievalTowerDefense.Sprites
         public PhlegmGolem(List<Point3d> path) : base(path)
         {
             // Set the initial images for this thing
-            StateVisualProviders.Add(SpriteDrawState.Primary, new VisualProvider(0.0, new[] { ImageSourceCache.GetImageSource("PhlegmGolem") }));
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(0.0, new[] { ImageSourceCache.GetImageSource("PhlegmGolem") }));
 
             // Set our shield
             Shield = new Adornment(new Image { Source = ImageSourceCache.GetImageSource("PhlegmGolemShield") },Surface);

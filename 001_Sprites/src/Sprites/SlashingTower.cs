@@ -73,7 +73,7 @@ namespace MedievalTowerDefense.Sprites
             foreach (Sprite sprite in GameState.Enemies)
             {
                 if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                    && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                    && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                 {
                     if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                         AttackRange + sprite.FootPrint.Width / 2)

@@ -29,7 +29,7 @@ namespace MedievalTowerDefense.Sprites
  
             FaceTarget();
 
-            if (TimeOfLastShot + TimeSpan.FromSeconds(1.0 / AttacksPerSecond) < GameClock.GetTime() && Target != null && Interaction != SpriteInteractionState.Dead)
+            if (TimeOfLastShot + TimeSpan.FromSeconds(1.0 / AttacksPerSecond) < GameClock.GetTime() && Target != null && Interaction != SpriteInteractionState.Ignore)
             {
                 Attack();
             }
@@ -72,7 +72,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite sprite in GameState.Enemies)
                     {
                         if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                            && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                            && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                         {
                             if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                                 AttackRange + sprite.FootPrint.Width / 2)
@@ -102,7 +102,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite sprite in GameState.Enemies)
                     {
                         if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                            && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                            && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                         {
                             if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                                 AttackRange + sprite.FootPrint.Width / 2)
@@ -130,7 +130,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite sprite in GameState.Enemies)
                     {
                         if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                            && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                            && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                         {
                             if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                                 AttackRange + sprite.FootPrint.Width / 2)
@@ -158,7 +158,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite sprite in GameState.Enemies)
                     {
                         if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                            && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                            && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                         {
                             if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                                 AttackRange + sprite.FootPrint.Width / 2)
@@ -186,7 +186,7 @@ namespace MedievalTowerDefense.Sprites
                     foreach (Sprite sprite in GameState.Enemies)
                     {
                         if (MathUtils.SpriteIsWithinRect(sprite, attackRangeRect)//is within attack rect
-                            && sprite.Interaction == SpriteInteractionState.Normal)//sprit can be attacked
+                            && sprite.Interaction == SpriteInteractionState.Active)//sprit can be attacked
                         {
                             if (MathUtils.DistanceBetweenSpriteCenters(this, sprite) <=
                                 AttackRange + sprite.FootPrint.Width / 2)

@@ -112,7 +112,7 @@ namespace MedievalTowerDefense.Sprites
                 RegisterCollision(Target);
                 Target.RegisterCollision(this);
             }
-            else if (Target == null || ((Target.Interaction != SpriteInteractionState.Normal) && IsWithinDestinationTolerance()))
+            else if (Target == null || ((Target.Interaction != SpriteInteractionState.Active) && IsWithinDestinationTolerance()))
             {
                 Remove();
             }

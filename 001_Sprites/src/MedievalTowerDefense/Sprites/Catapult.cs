@@ -8,6 +8,8 @@ namespace MedievalTowerDefense.Sprites
     public class Catapult : TrackingTower
     {
         private Point RockOffsetFromCenter;
+        //frames per second of the shooting animation
+        private const double PermanentVisualRange = 10;
         
         public Catapult()
         {
@@ -24,11 +26,11 @@ namespace MedievalTowerDefense.Sprites
             shooting.AnimationHasEnded += new EventHandler<EventArgs>(shootingProvider_StateHasEnded);
             
 
-            StateVisualProviders.Add( SpriteDrawState.Rotated,shooting);
-            StateVisualProviders.Add(SpriteDrawState.Undefined, reloading);
+            StateVisualProviders.Add( SpriteDrawState.Attacking,shooting);
+            StateVisualProviders.Add(SpriteDrawState.Normal, reloading);
 
 
-            DrawState = SpriteDrawState.Undefined;
+            DrawState = SpriteDrawState.Normal;
             shooting.AutoRepeat = false;
 
             SetScale(Defaults.Scale);
@@ -51,8 +53,8 @@ namespace MedievalTowerDefense.Sprites
 
             if (Level == 1)
             {
-                StateVisualProviders[ SpriteDrawState.Rotated].FrameNotification -= new EventHandler<EventArgs>(ShootingFrameNotification);
-                StateVisualProviders[SpriteDrawState.Rotated].AnimationHasEnded -= new EventHandler<EventArgs>(shootingProvider_StateHasEnded);
+                StateVisualProviders[ SpriteDrawState.Attacking].FrameNotification -= new EventHandler<EventArgs>(ShootingFrameNotification);
+                StateVisualProviders[SpriteDrawState.Attacking].AnimationHasEnded -= new EventHandler<EventArgs>(shootingProvider_StateHasEnded);
 
                 StateVisualProviders.Clear();
 
@@ -68,23 +70,23 @@ namespace MedievalTowerDefense.Sprites
                 shooting.AnimationHasEnded += new EventHandler<EventArgs>(shootingProvider_StateHasEnded);
 
 
-                StateVisualProviders.Add(SpriteDrawState.Rotated, shooting);
-                StateVisualProviders.Add(SpriteDrawState.Undefined, reloading);
+                StateVisualProviders.Add(SpriteDrawState.Attacking, shooting);
+                StateVisualProviders.Add(SpriteDrawState.Normal, reloading);
             }
         }
 
         void shootingProvider_StateHasEnded(object sender, EventArgs e)
         {
-            DrawState = SpriteDrawState.Undefined;
+            DrawState = SpriteDrawState.Normal;
             Attacking = false;
         }
 
         protected override void Attack()
         {
             base.Attack();
-            if (DrawState != SpriteDrawState.Rotated)
+            if (DrawState != SpriteDrawState.Attacking)
             {
-                DrawState = SpriteDrawState.Rotated;
+                DrawState = SpriteDrawState.Attacking;
             }
         }
 

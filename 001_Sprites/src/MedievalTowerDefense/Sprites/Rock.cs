@@ -16,7 +16,7 @@ namespace MedievalTowerDefense.Sprites
             X = X + (X - FootPrintCenter.X);
             Y = Y + (Y - FootPrintCenter.Y); 
 
-            DrawState = SpriteDrawState.Undefined;
+            DrawState = SpriteDrawState.Normal;
 
             if (level==0)
             {
@@ -99,7 +99,7 @@ namespace MedievalTowerDefense.Sprites
         public override void RegisterCollision(Sprite otherSprite)
         {
             DrawState = SpriteDrawState.Exploding;
-            Interaction = SpriteInteractionState.InActive;
+            Interaction = SpriteInteractionState.Ignore;
         }
 
         protected override void DoHitTest()

@@ -10,7 +10,7 @@ namespace MedievalTowerDefense.Sprites
         public Sharpy(List<Point3d> path)
             : base(path)
         {
-            StateVisualProviders.Add(SpriteDrawState.Undefined, new VisualProvider(VisualRange, ImageSourceCache.GetImageSource("Sharpy")));
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(VisualRange, ImageSourceCache.GetImageSource("Sharpy")));
 
             SetFootprint(6, 10, 50, 50);
             SetScale(Defaults.Scale);

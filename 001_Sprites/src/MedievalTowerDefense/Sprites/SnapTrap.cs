@@ -1,4 +1,3 @@
-using MedievalTowerDefense.AdornmentLibrary;
 using MedievalTowerDefense.PathsAndZones;
 using SpriteLibrary;
 using System.Windows;
@@ -18,7 +17,7 @@ namespace MedievalTowerDefense.Sprites
 
             PlacementConstraint = PlacementConstraint.PathOnly;
 
-            StateVisualProviders.Add(SpriteDrawState.Default, new VisualProvider(
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(
                      0, ImageSourceCache.GetImageSource("TrapFrame1")));
 
             AttackingVisualProvider = new VisualProvider(

@@ -10,7 +10,7 @@ namespace MedievalTowerDefense.Sprites
         public SnotRocket(List<Point3d> path)
             : base(path)
         {
-            StateVisualProviders.Add(SpriteDrawState.Undefined, new VisualProvider(VisualRange,ImageSourceCache.GetImageSource("SnotRocket")));
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(VisualRange,ImageSourceCache.GetImageSource("SnotRocket")));
 
             SetFootprint(3, 8, 54, 19);
             SetScale(Defaults.Scale);

@@ -37,7 +37,7 @@ namespace MedievalTowerDefense.Sprites
                 if (Health <= 0)
                 {
                     Visual.Visibility = System.Windows.Visibility.Collapsed;
-                    Interaction = SpriteInteractionState.Removed;
+                    Interaction = SpriteInteractionState.Ignore;
                 }
                 else if (Explosion != null)
                 {

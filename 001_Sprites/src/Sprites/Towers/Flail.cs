@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using TowerDefense.Components;
 using System.Collections.Generic;
 using MedievalTowerDefense.PathsAndZones;
 using SpriteLibrary;

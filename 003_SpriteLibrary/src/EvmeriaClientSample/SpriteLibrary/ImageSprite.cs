@@ -12,6 +12,8 @@ namespace SpriteLibrary
     {
         protected Dictionary<SpriteDrawState, VisualProvider> StateVisualProviders;
         private Image Image;
+        //frames per second of a provider that shows one still image
+        protected const double VisualRange = 0;
         public ImageSprite(Canvas surface) : this(null, surface)
         {
         }

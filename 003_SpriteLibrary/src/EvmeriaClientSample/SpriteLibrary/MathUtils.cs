@@ -75,7 +75,7 @@ namespace SpriteLibrary
             return 180 + RadiansToDegrees(Math.Atan(oppEdge/adjEdge));
         }
 
-        public static bool SpriteIsWithinRect(Sprite sprite, Rect rect)
+        public static bool SpriteIsWithinRect(this Sprite sprite, Rect rect)
         {
             Rect intersection = sprite.FootPrint;
             intersection.Intersect(rect);

@@ -21,7 +21,7 @@ namespace SpriteLibrary
         public event EventHandler<EventArgs> AnimationHasEnded;
         public event EventHandler<EventArgs> FrameNotification;
 
-        public VisualProvider(double framesPerSecond, ImageSource[] images) :
+        public VisualProvider(double framesPerSecond, params ImageSource[] images) :
 			this(framesPerSecond,images,-1)
         {
         }
