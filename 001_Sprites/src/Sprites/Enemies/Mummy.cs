@@ -39,7 +39,7 @@ namespace MedievalTowerDefense.Sprites
                     Visual.Visibility = System.Windows.Visibility.Collapsed;
                     Interaction = SpriteInteractionState.Ignore;
                 }
-                else if (Explosion != null)
+                if (Explosion != null)
                 {
                     Explosion.Show();
                 }
