@@ -184,6 +184,23 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
+        public void Sound_effects_play_only_while_they_are_on()
+        {
+            GameState.PlaySoundEffects = false;
+            GameState.PlaySound("../Sounds/kill.mp3");
+            Assert.Empty(GameState.Surface.Children);
+
+            GameState.PlaySoundEffects = true;
+            GameState.SoundEffectslevel = 0.2;
+            GameState.PlaySound("../Sounds/kill.mp3");
+            var sound = Assert.IsType<MediaElement>(Assert.Single(GameState.Surface.Children));
+            Assert.Equal(MediaElementState.Playing, sound.CurrentState);
+            Assert.Equal(0.2, sound.Volume);
+            MediaElement.EndPlayed();
+            Assert.Empty(GameState.Surface.Children);
+        }
+
+        [Fact]
         public void The_game_is_won_when_the_last_level_is_out_and_no_enemy_is_left_and_lost_once_at_no_lives()
         {
             int over = 0;
