@@ -41,6 +41,7 @@ namespace Host
             string line;
             while ((line = Console.ReadLine()) != null)
                 host.Execute(line);
+            host.Close();
             return 0;
         }
     }
@@ -112,6 +113,12 @@ namespace Host
                 default: Console.WriteLine("Unknown command: " + line); break;
             }
             RunDispatcher();
+        }
+
+        /// <summary>The page is closed: the application's Exit is raised.</summary>
+        public void Close()
+        {
+            Guard(App.RaiseExit);
         }
 
         #region Input

@@ -159,13 +159,9 @@ namespace System.Windows.Controls
         public Collection<RowDefinition> RowDefinitions { get; } = new Collection<RowDefinition>();
         public Collection<ColumnDefinition> ColumnDefinitions { get; } = new Collection<ColumnDefinition>();
 
-        public static int GetRow(FrameworkElement element) { return element.GetAttached("Grid.Row", 0); }
         public static void SetRow(FrameworkElement element, int value) { element.Attached["Grid.Row"] = value; }
-        public static int GetColumn(FrameworkElement element) { return element.GetAttached("Grid.Column", 0); }
         public static void SetColumn(FrameworkElement element, int value) { element.Attached["Grid.Column"] = value; }
-        public static int GetRowSpan(FrameworkElement element) { return element.GetAttached("Grid.RowSpan", 1); }
         public static void SetRowSpan(FrameworkElement element, int value) { element.Attached["Grid.RowSpan"] = value; }
-        public static int GetColumnSpan(FrameworkElement element) { return element.GetAttached("Grid.ColumnSpan", 1); }
         public static void SetColumnSpan(FrameworkElement element, int value) { element.Attached["Grid.ColumnSpan"] = value; }
     }
 
