@@ -60,7 +60,7 @@ namespace System.Windows
     {
         private readonly Dictionary<DependencyProperty, object> Values = new Dictionary<DependencyProperty, object>();
         internal readonly Dictionary<string, object> Attached = new Dictionary<string, object>();
-        internal event Action<DependencyProperty> ValueChanged;
+        internal event Action<DependencyProperty> PropertyValueChanged;
 
         public Dispatcher Dispatcher { get { return Dispatcher.Current; } }
 
@@ -78,7 +78,7 @@ namespace System.Windows
             if (Equals(old, value)) return;
             if (dp.Metadata != null && dp.Metadata.PropertyChangedCallback != null)
                 dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs { Property = dp, OldValue = old, NewValue = value });
-            if (ValueChanged != null) ValueChanged(dp);
+            if (PropertyValueChanged != null) PropertyValueChanged(dp);
         }
 
         internal T GetAttached<T>(string name, T defaultValue)
@@ -169,6 +169,8 @@ namespace System.Windows
     public class FrameworkElement : UIElement
     {
         internal Dictionary<string, object> NameScope;
+        internal readonly List<Action> Bindings = new List<Action>();
+        private object DataContextPrivate;
 
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
@@ -181,6 +183,38 @@ namespace System.Windows
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public DependencyObject Parent { get { return VisualParent; } }
+
+        /// <summary>Bindings below this element read their source from it; setting it updates them.</summary>
+        public object DataContext
+        {
+            get { return DataContextPrivate; }
+            set
+            {
+                DataContextPrivate = value;
+                UpdateBindings(this);
+            }
+        }
+
+        /// <summary>The DataContext of the nearest element, this one or a parent, that has one.</summary>
+        internal object InheritedDataContext
+        {
+            get
+            {
+                for (UIElement e = this; e != null; e = e.VisualParent)
+                {
+                    var context = (e as FrameworkElement)?.DataContext;
+                    if (context != null) return context;
+                }
+                return null;
+            }
+        }
+
+        private static void UpdateBindings(UIElement element)
+        {
+            var framework = element as FrameworkElement;
+            if (framework != null) foreach (var binding in framework.Bindings) binding();
+            foreach (var child in element.VisualChildren) UpdateBindings(child);
+        }
 
         public event RoutedEventHandler Loaded;
 

@@ -1,7 +1,7 @@
 // Stand-in for Silverlight's XAML parser behind Application.LoadComponent: reads the .xaml that the
 // build embeds, creates its elements, sets attributes with the conversions that the project's XAML
 // uses, fills the x:Name namescope, wires event attributes to the x:Class object, and keeps the
-// one-way {Binding Path, ElementName=...} that a control's text needs.
+// one-way {Binding Path} to the inherited DataContext that a control's text needs.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,7 +29,6 @@ namespace System.Windows.Markup
         {
             public object Component;
             public readonly Dictionary<string, object> Scope = new Dictionary<string, object>();
-            public readonly List<Action> Bindings = new List<Action>();
             public readonly List<Storyboard> Storyboards = new List<Storyboard>();
         }
 
@@ -53,7 +52,6 @@ namespace System.Windows.Markup
             var root = component as FrameworkElement;
             if (root != null) root.NameScope = context.Scope;
             foreach (var storyboard in context.Storyboards) storyboard.NameScopeOwner = root;
-            foreach (var binding in context.Bindings) binding();
         }
 
         private static void Fill(object target, XElement element, Context context)
@@ -95,7 +93,11 @@ namespace System.Windows.Markup
         {
             context.Scope[name] = target;
             var element = target as FrameworkElement;
-            if (element != null) element.Name = name;
+            if (element == null) return;
+            // One name per element, as in Silverlight: a page's name for a control replaces the name that
+            // the control's own XAML gave its root.
+            if (element.NameScope != null && element.Name != null) element.NameScope.Remove(element.Name);
+            element.Name = name;
         }
 
         private static void SetAttribute(object target, XElement element, string name, string value, Context context)
@@ -120,33 +122,40 @@ namespace System.Windows.Markup
             var property = FindProperty(target.GetType(), name);
             if (value.StartsWith("{Binding", StringComparison.Ordinal))
             {
-                context.Bindings.Add(() => Bind(target, property, value, context));
+                Bind((FrameworkElement)target, property, value);
                 return;
             }
             property.SetValue(target, Convert(value, property.PropertyType));
         }
 
-        /// <summary>A one-way binding to a dependency property of a named element.</summary>
-        private static void Bind(object target, PropertyInfo property, string markup, Context context)
+        /// <summary>
+        /// A one-way binding {Binding Path} to a dependency property of the DataContext that the target
+        /// inherits; it is looked up again when a DataContext is set above it.
+        /// </summary>
+        private static void Bind(FrameworkElement target, PropertyInfo property, string markup)
         {
-            string path = null, elementName = null;
-            foreach (var part in markup.Trim('{', '}').Substring("Binding".Length).Split(','))
-            {
-                var pair = part.Split('=');
-                if (pair.Length == 1) path = pair[0].Trim();
-                else if (pair[0].Trim() == "Path") path = pair[1].Trim();
-                else if (pair[0].Trim() == "ElementName") elementName = pair[1].Trim();
-            }
-            var source = (DependencyObject)context.Scope[elementName];
-            var dependencyProperty = (DependencyProperty)source.GetType()
-                .GetField(path + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
+            var path = markup.Trim('{', '}').Substring("Binding".Length).Trim();
+            if (path.StartsWith("Path=", StringComparison.Ordinal)) path = path.Substring("Path=".Length);
+            DependencyObject source = null;
+            DependencyProperty dependencyProperty = null;
             Action update = () =>
             {
                 var value = source.GetValue(dependencyProperty);
                 property.SetValue(target, property.PropertyType == typeof(string) ? System.Convert.ToString(value, CultureInfo.InvariantCulture) : value);
             };
-            update();
-            source.ValueChanged += changed => { if (changed == dependencyProperty) update(); };
+            Action<DependencyProperty> changed = p => { if (p == dependencyProperty) update(); };
+            target.Bindings.Add(() =>
+            {
+                var context = target.InheritedDataContext as DependencyObject;
+                if (context == source) return;
+                if (source != null) source.PropertyValueChanged -= changed;
+                source = context;
+                if (source == null) return;
+                dependencyProperty = (DependencyProperty)source.GetType()
+                    .GetField(path + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
+                update();
+                source.PropertyValueChanged += changed;
+            });
         }
 
         private static void FillPropertyElement(object target, XElement propertyElement, Context context)

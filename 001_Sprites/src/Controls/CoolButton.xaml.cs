@@ -113,6 +113,7 @@ namespace MedievalTowerDefense.Controls
         {
             // Required to initialize variables
             InitializeComponent();
+            LayoutRoot.DataContext = this;
 
             MouseEnter += StartButton_MouseEnter;
             MouseLeave += StartButton_MouseLeave;
