@@ -119,6 +119,14 @@ namespace MedievalTowerDefense.Tests
             Assert.Equal(2, PathAndZoneFactory.CurrentBonusPointZones.Count);
             Assert.Equal("MessageBox: Can not load path: CastlePath9\n", Messages(() => PathAndZoneFactory.SetCurrentPath("CastlePath9")));
             Assert.Empty(PathAndZoneFactory.CurrentPath);
+
+            // Silverlight runs on Windows, where the factory's Environment.NewLine is \r\n
+            var folder = AppContext.BaseDirectory;
+            foreach (var file in Directory.GetFiles(Path.Combine(folder, "PathsAndZones"), "*.txt").Append(Path.Combine(folder, "Levels.txt")))
+            {
+                var text = File.ReadAllText(file);
+                Assert.True(text.Split("\r\n").Length > 1 && !text.Replace("\r\n", "").Contains('\n'), file);
+            }
         }
 
         [Fact]
@@ -217,11 +225,17 @@ namespace MedievalTowerDefense.Tests
                 SpriteLibraryTests.RunFrames(0.1);
                 Assert.Equal(1, over);
 
+                GameState.ParseLevels("Level Only\nin 0 seconds 1 SnotRocket at 20 per second");
+                GameState.SetLevel(GameState.Levels[0]);
+                SpriteLibraryTests.RunFrames(1, () => GameState.Levels[0].HasEnded);
                 GameState.LivesDisplay = new TextBlock();
                 GameState.Lives = 0;
                 GameState.Lives = -3;
                 Assert.Equal(2, over);
                 Assert.Equal("Lives: 0", GameState.LivesDisplay.Text);
+                GameState.Enemies.Single().Remove();
+                SpriteLibraryTests.RunFrames(0.1);
+                Assert.Equal(2, over);
             }
             finally
             {

@@ -129,7 +129,7 @@ namespace MedievalTowerDefense
             {
                 CurrentLevel.Operate();
 
-                if (WaitingForBadguysToClearBeforeSignalingWin && Enemies.Count <= 0)
+                if (WaitingForBadguysToClearBeforeSignalingWin && !LossHasBeenSignaled && Enemies.Count <= 0)
                 {
                     if (GameIsOver != null)
                     {
@@ -209,7 +209,7 @@ namespace MedievalTowerDefense
             }
         }
 
-        public static void ParseLevels(string text)
+        public static bool ParseLevels(string text)
         {
             int lineNumber = 0;
             var levels = new List<Level>();
@@ -261,10 +261,12 @@ namespace MedievalTowerDefense
                 levels.Add(lastLevel);
 
                 Levels = levels;
+                return true;
             }
             catch
             {
                 MessageBox.Show("Error parsing levels on line " + lineNumber.ToString());
+                return false;
             }
         }
 
