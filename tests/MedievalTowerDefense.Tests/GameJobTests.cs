@@ -212,6 +212,7 @@ namespace MedievalTowerDefense.Tests
             Assert.Contains("Border border Red size 100x100 at 200,470\n    TextBlock \"+3 Kill Bonus Zone\"", canvases[1]);
             Assert.DoesNotContain("Border", canvases[2]);
             Assert.DoesNotContain("Border", canvases[3]);
+            Assert.DoesNotContain("Border", HostRun.Game("click BonusZonesButton", "show MainCanvas"));
         }
 
         [Fact]
@@ -268,10 +269,10 @@ namespace MedievalTowerDefense.Tests
             var shown = HostRun.NewGame(0, "Easy", "key E ctrl alt shift", "click EditMonsters", "click LevelTesterButton",
                 "type WavesTextBox Level X\\n", "click HelperButtonPanel/Button#3", "show WavesTextBox", "click LevelEditorControl/DoneButton",
                 "show StartButton/LevelTextBlock", "click LevelTesterButton", "type WavesTextBox Level Y\\nin x seconds 1 Mummy at 1 per second",
-                "click LevelEditorControl/DoneButton", "click LevelTesterButton", "type WavesTextBox Level Z", "click LevelEditorControl/CancelButton",
+                "click LevelEditorControl/DoneButton", "show LevelEditorControl/WavesTextBox", "type WavesTextBox Level Z", "click LevelEditorControl/CancelButton",
                 "show StartButton/LevelTextBlock", "click StartButton", "wait 1.2", "show MainCanvas");
             Assert.Contains("TextBox WavesTextBox text \"Level X\\nin 0 seconds 1 Mummy at 2.5 per second\\n\"", shown);
-            Assert.Contains("MessageBox: Error parsing levels on line 2", shown);
+            Assert.Contains("MessageBox: Error parsing levels on line 2\nTextBox WavesTextBox text \"Level Y\\nin x seconds", shown);
             Assert.Equal(2, shown.Split("LevelTextBlock \"Level X\"").Length - 1);
             Assert.Contains("Enemies/Mummy.png", shown);
         }

@@ -69,6 +69,7 @@ namespace MedievalTowerDefense.PathsAndZones
         static PathAndZoneFactory()
         {
             CurrentPath = new List<Point3d>();
+            CurrentBonusPointZones = new List<BonusZone>();
         }
 
         #endregion // Static Constructor

@@ -88,8 +88,8 @@ namespace PathBuilder
                 MainCanvas.ReleaseMouseCapture( );
 
                 Point point = e.GetPosition( sender as UIElement );
-                CurrentZone.Width = point.X - MouseDownPoint.X;
-                CurrentZone.Height = point.Y - MouseDownPoint.Y;
+                CurrentZone.Width = Math.Abs( point.X - MouseDownPoint.X );
+                CurrentZone.Height = Math.Abs( point.Y - MouseDownPoint.Y );
 
                 PointsTextBox.Text += string.Format( "{0}, {1}, {2}, {3}{4}", MouseDownPoint.X, MouseDownPoint.Y, CurrentZone.Width, CurrentZone.Height, Environment.NewLine );
             }

@@ -57,8 +57,7 @@ namespace MedievalTowerDefense.Controls
         private void DoneButton_Click(object sender, RoutedEventArgs e)
         {
                
-            GameState.ParseLevels(WavesTextBox.Text);
-            if (Done != null)
+            if (GameState.ParseLevels(WavesTextBox.Text) && Done != null)
                 Done(this, new LevelEditorEventArgs(false));
         }
 
