@@ -101,7 +101,7 @@ namespace Host
             {
                 case "show": Show(target, 0); break;
                 case "click": Guard(() => Click(target)); break;
-                case "rightclick": Guard(() => { Mouse("MouseRightButtonDown", target, 0, 0); Mouse("MouseRightButtonUp", target, 0, 0); }); break;
+                case "rightclick": Guard(() => Mouse("MouseRightButtonDown", target, 0, 0)); break;
                 case "down": Guard(() => Mouse("MouseLeftButtonDown", target, 0, 0)); break;
                 case "up": Guard(() => Mouse("MouseLeftButtonUp", target, 0, 0)); break;
                 case "move": Guard(() => Move(target, Number(words[2]), Number(words[3]))); break;
@@ -177,7 +177,7 @@ namespace Host
         private static MouseButtonEventArgs Args(UIElement target, double x, double y)
         {
             var offset = MouseEventArgs.PageOffset(target);
-            return new MouseButtonEventArgs { OriginalSource = target, PagePosition = new Point(offset.X + x, offset.Y + y) };
+            return new MouseButtonEventArgs { PagePosition = new Point(offset.X + x, offset.Y + y) };
         }
 
         /// <summary>The element that a click on the target lands on: the topmost of the layers stacked inside it.</summary>
@@ -205,7 +205,7 @@ namespace Host
             Keyboard.Modifiers = modifiers;
             try
             {
-                Page.RaiseKeyDown(new KeyEventArgs { Key = (Key)Enum.Parse(typeof(Key), words[1], true), OriginalSource = Page });
+                Page.RaiseKeyDown(new KeyEventArgs { Key = (Key)Enum.Parse(typeof(Key), words[1], true) });
             }
             finally
             {
@@ -233,11 +233,11 @@ namespace Host
         private void Frame()
         {
             var now = DateTime.Now;
+            Guard(MediaElement.EndPlayed);
             Guard(CompositionTarget.RaiseRendering);
             foreach (var timer in DispatcherTimer.TakeDue(now).ToList())
                 Guard(timer.RaiseTick);
             Guard(() => Storyboard.AdvanceAll(now));
-            Guard(MediaElement.EndPlayed);
             RunDispatcher();
         }
 

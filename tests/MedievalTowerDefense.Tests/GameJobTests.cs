@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace MedievalTowerDefense.Tests
@@ -216,14 +217,23 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G16_music_plays_and_stops_and_the_sliders_set_the_volumes()
+        public void G16_music_plays_and_stops_and_the_sliders_set_the_volumes_of_the_music_and_the_effects()
         {
             var shown = HostRun.Game("click MusicCheckBox", "wait 0.1", "show MusicPlayer", "slide MusicSlider 0.8", "show MusicPlayer",
-                "click MusicCheckBox", "show MusicPlayer", "click SoundCheckBox", "show SoundCheckBox");
+                "click MusicCheckBox", "show MusicPlayer");
             Assert.Contains("MediaElement MusicPlayer source ../Sounds/music.mp3 volume 0.5 Playing", shown);
             Assert.Contains("volume 0.8 Playing", shown);
             Assert.Contains("volume 0.8 Stopped", shown);
-            Assert.Contains("CheckBox SoundCheckBox [ ] \"Sound Effects\"", shown);
+
+            // A fight, frame by frame: what a frame plays is on the canvas until the next frame
+            var frames = Enumerable.Repeat(new[] { "wait 0.01", "show MainCanvas" }, 150).SelectMany(c => c).ToArray();
+            var fight = HostRun.NewGame(0, "Easy", WithLevel("Level A\\nin 0 seconds 40 BoogerMonster at 4 per second",
+                new[] { "slide SoundSlider 0.7", "key A", "clickat MainCanvas 700 220", "key A", "clickat MainCanvas 620 380", "key Escape", "click StartButton" }
+                .Concat(frames).Concat(new[] { "click SoundCheckBox", "show SoundCheckBox" }).Concat(frames).ToArray()));
+            var halves = fight.Split("CheckBox SoundCheckBox [ ] \"Sound Effects\"");
+            Assert.Contains("MediaElement source ../Sounds/arrow.mp3 volume 0.7 Playing", halves[0]);
+            Assert.Contains("BoogerMonster", halves[1]);
+            Assert.DoesNotContain("MediaElement source", halves[1]);
         }
 
         [Fact]
