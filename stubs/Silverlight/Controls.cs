@@ -57,12 +57,6 @@ namespace System.Windows.Controls
     {
         public bool IsEnabled { get; set; } = true;
         public Brush Foreground { get; set; }
-        public Brush Background { get; set; }
-        public Brush BorderBrush { get; set; }
-        public Thickness BorderThickness { get; set; }
-        public Thickness Padding { get; set; }
-        public double FontSize { get; set; } = 11;
-        public FontWeight FontWeight { get; set; }
     }
 
     public class ContentControl : Control
@@ -161,7 +155,6 @@ namespace System.Windows.Controls
 
         public static void SetRow(FrameworkElement element, int value) { element.Attached["Grid.Row"] = value; }
         public static void SetColumn(FrameworkElement element, int value) { element.Attached["Grid.Column"] = value; }
-        public static void SetRowSpan(FrameworkElement element, int value) { element.Attached["Grid.RowSpan"] = value; }
         public static void SetColumnSpan(FrameworkElement element, int value) { element.Attached["Grid.ColumnSpan"] = value; }
     }
 
@@ -184,7 +177,6 @@ namespace System.Windows.Controls
         public Brush BorderBrush { get; set; }
         public Thickness BorderThickness { get; set; }
         public CornerRadius CornerRadius { get; set; }
-        public Thickness Padding { get; set; }
 
         internal override IEnumerable<UIElement> VisualChildren
         {
@@ -214,7 +206,7 @@ namespace System.Windows.Controls
             {
                 if (TextPrivate == value) return;
                 TextPrivate = value ?? string.Empty;
-                if (TextChanged != null) TextChanged(this, new TextChangedEventArgs { OriginalSource = this });
+                if (TextChanged != null) TextChanged(this, new TextChangedEventArgs());
             }
         }
 
@@ -265,7 +257,7 @@ namespace System.Windows.Controls
             {
                 Ending.Remove(media);
                 media.CurrentState = MediaElementState.Stopped;
-                if (media.MediaEnded != null) media.MediaEnded(media, new RoutedEventArgs { OriginalSource = media });
+                if (media.MediaEnded != null) media.MediaEnded(media, new RoutedEventArgs());
             }
         }
     }
@@ -302,7 +294,7 @@ namespace System.Windows.Controls.Primitives
 
         internal virtual void OnClick()
         {
-            if (Click != null) Click(this, new RoutedEventArgs { OriginalSource = this });
+            if (Click != null) Click(this, new RoutedEventArgs());
         }
     }
 
@@ -321,7 +313,7 @@ namespace System.Windows.Controls.Primitives
                 if (IsCheckedPrivate == value) return;
                 IsCheckedPrivate = value;
                 var handler = value == true ? Checked : Unchecked;
-                if (handler != null) handler(this, new RoutedEventArgs { OriginalSource = this });
+                if (handler != null) handler(this, new RoutedEventArgs());
             }
         }
 
@@ -349,7 +341,7 @@ namespace System.Windows.Controls.Primitives
                 var old = ValuePrivate;
                 ValuePrivate = Math.Max(Minimum, Math.Min(Maximum, value));
                 if (old != ValuePrivate && ValueChanged != null)
-                    ValueChanged(this, new RoutedPropertyChangedEventArgs<double>(old, ValuePrivate));
+                    ValueChanged(this, new RoutedPropertyChangedEventArgs<double>());
             }
         }
     }
@@ -362,7 +354,6 @@ namespace System.Windows.Shapes
         public Brush Fill { get; set; }
         public Brush Stroke { get; set; }
         public double StrokeThickness { get; set; } = 1;
-        public Stretch Stretch { get; set; }
     }
 
     public class Rectangle : Shape

@@ -54,8 +54,6 @@ namespace System.Windows.Media
 
     public class SolidColorBrush : Brush
     {
-        public SolidColorBrush() { }
-
         public SolidColorBrush(Color color) { Color = color; }
 
         public Color Color { get; set; }
@@ -90,8 +88,6 @@ namespace System.Windows.Media
     {
         public double ScaleX { get; set; } = 1;
         public double ScaleY { get; set; } = 1;
-        public double CenterX { get; set; }
-        public double CenterY { get; set; }
     }
 
     public class TranslateTransform : Transform
@@ -227,7 +223,6 @@ namespace System.Windows.Media.Animation
         public static string GetTargetName(Timeline element) { return element.GetAttached<string>("Storyboard.TargetName", null); }
         public static void SetTargetProperty(Timeline element, PropertyPath path) { element.Attached["Storyboard.TargetProperty"] = path; }
         public static PropertyPath GetTargetProperty(Timeline element) { return element.GetAttached<PropertyPath>("Storyboard.TargetProperty", null); }
-        public static void SetTarget(Timeline timeline, DependencyObject target) { timeline.Attached["Storyboard.Target"] = target; }
 
         public void Begin()
         {
@@ -277,8 +272,6 @@ namespace System.Windows.Media.Animation
 
         private object Target(Timeline animation)
         {
-            object target;
-            if (animation.Attached.TryGetValue("Storyboard.Target", out target)) return target;
             return NameScopeOwner.FindName(GetTargetName(animation));
         }
 

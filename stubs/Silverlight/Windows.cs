@@ -11,7 +11,6 @@ using System.Windows.Threading;
 
 namespace System.Windows
 {
-    public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
     public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
     public delegate void StartupEventHandler(object sender, StartupEventArgs e);
@@ -26,23 +25,12 @@ namespace System.Windows
 
     public class PropertyMetadata
     {
-        public PropertyMetadata(object defaultValue) : this(defaultValue, null) { }
-
-        public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback)
+        public PropertyMetadata(object defaultValue)
         {
             DefaultValue = defaultValue;
-            PropertyChangedCallback = propertyChangedCallback;
         }
 
         public object DefaultValue { get; private set; }
-        public PropertyChangedCallback PropertyChangedCallback { get; private set; }
-    }
-
-    public class DependencyPropertyChangedEventArgs : EventArgs
-    {
-        public DependencyProperty Property { get; internal set; }
-        public object OldValue { get; internal set; }
-        public object NewValue { get; internal set; }
     }
 
     public class DependencyProperty
@@ -75,10 +63,7 @@ namespace System.Windows
         {
             var old = GetValue(dp);
             Values[dp] = value;
-            if (Equals(old, value)) return;
-            if (dp.Metadata != null && dp.Metadata.PropertyChangedCallback != null)
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs { Property = dp, OldValue = old, NewValue = value });
-            if (PropertyValueChanged != null) PropertyValueChanged(dp);
+            if (!Equals(old, value) && PropertyValueChanged != null) PropertyValueChanged(dp);
         }
 
         internal T GetAttached<T>(string name, T defaultValue)
@@ -90,19 +75,10 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
-        public object OriginalSource { get; internal set; }
     }
 
     public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
     {
-        public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public T OldValue { get; private set; }
-        public T NewValue { get; private set; }
     }
 
     public class UIElement : DependencyObject
@@ -117,7 +93,6 @@ namespace System.Windows
         public event MouseButtonEventHandler MouseLeftButtonDown;
         public event MouseButtonEventHandler MouseLeftButtonUp;
         public event MouseButtonEventHandler MouseRightButtonDown;
-        public event MouseButtonEventHandler MouseRightButtonUp;
         public event MouseEventHandler MouseMove;
         public event MouseEventHandler MouseEnter;
         public event MouseEventHandler MouseLeave;
@@ -135,7 +110,6 @@ namespace System.Windows
                 case "MouseLeftButtonDown": handler = MouseLeftButtonDown; break;
                 case "MouseLeftButtonUp": handler = MouseLeftButtonUp; break;
                 case "MouseRightButtonDown": handler = MouseRightButtonDown; break;
-                case "MouseRightButtonUp": handler = MouseRightButtonUp; break;
                 case "MouseMove": handler = MouseMove; break;
                 case "MouseEnter": handler = MouseEnter; break;
                 case "MouseLeave": handler = MouseLeave; break;
@@ -182,8 +156,6 @@ namespace System.Windows
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
-        public DependencyObject Parent { get { return VisualParent; } }
-
         /// <summary>Bindings below this element read their source from it; setting it updates them.</summary>
         public object DataContext
         {
@@ -231,7 +203,7 @@ namespace System.Windows
 
         internal void RaiseLoaded()
         {
-            if (Loaded != null) Loaded(this, new RoutedEventArgs { OriginalSource = this });
+            if (Loaded != null) Loaded(this, new RoutedEventArgs());
         }
     }
 
@@ -406,7 +378,7 @@ namespace System.Windows
             var folder = Current != null ? Path.GetDirectoryName(Current.GetType().Assembly.Location) : AppContext.BaseDirectory;
             var file = Path.Combine(folder, uriResource.OriginalString.TrimStart('/'));
             if (!File.Exists(file)) return null;
-            return new StreamResourceInfo(File.OpenRead(file), null);
+            return new StreamResourceInfo(File.OpenRead(file));
         }
 
         public static void LoadComponent(object component, Uri resourceLocator)
@@ -460,13 +432,11 @@ namespace System.Windows.Resources
 {
     public class StreamResourceInfo
     {
-        public StreamResourceInfo(Stream stream, string contentType)
+        internal StreamResourceInfo(Stream stream)
         {
             Stream = stream;
-            ContentType = contentType;
         }
 
         public Stream Stream { get; private set; }
-        public string ContentType { get; private set; }
     }
 }
