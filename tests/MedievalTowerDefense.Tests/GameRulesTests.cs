@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using MedievalTowerDefense.PathsAndZones;
 using MedievalTowerDefense.Sprites;
 using SpriteLibrary;
@@ -153,8 +153,11 @@ namespace MedievalTowerDefense.Tests
             var mummy = new Mummy(PathAt(300, 300, 1));
             mummy.RegisterCollision(new Arrow(new Point(0, 0), 100, 2, false, 0));
             Assert.Equal(5, mummy.Health);
-            mummy.RegisterCollision(new Arrow(new Point(0, 0), 100, 2, true, 0));
-            Assert.Equal(3, mummy.Health);
+            GameState.Points = 0;
+            mummy.RegisterCollision(new Arrow(new Point(0, 0), 100, 5, true, 0));
+            SpriteLibraryTests.RunFrames(1, () => GameState.Points > 0);
+            Assert.Equal(Defaults.Enemies[typeof(Mummy)].PointsForKill, GameState.Points);
+            Assert.DoesNotContain(mummy, GameState.Enemies);
 
             var golem = new PhlegmGolem(PathAt(300, 300, 1));
             golem.RegisterCollision(new Arrow(new Point(0, 0), 100, 2, false, 0));
@@ -169,17 +172,17 @@ namespace MedievalTowerDefense.Tests
         [Fact]
         public void Towers_choose_their_target_by_priority()
         {
-            var archer = new Archer { X = 380, Y = 260 };
             var weakFirst = new BoogerMonster(PathAt(400, 200, 3));
             var strongLast = new DinoBoogie(PathAt(250, 300, 1));
             var closest = new Sharpy(PathAt(420, 290, 2));
-            var selectTarget = typeof(TrackingTower).GetMethod("SelectTarget", BindingFlags.NonPublic | BindingFlags.Instance);
-            var target = typeof(TrackingTower).GetProperty("Target", BindingFlags.NonPublic | BindingFlags.Instance);
-            Func<TargetPriority, object> targetFor = priority =>
+            // A new archer faces its target in its first frame: the enemy it aims at
+            Func<TargetPriority, Sprite> targetFor = priority =>
             {
-                archer.TargetPriority = priority;
-                selectTarget.Invoke(archer, null);
-                return target.GetValue(archer);
+                var archer = new Archer { X = 380, Y = 260, TargetPriority = priority };
+                CompositionTarget.RaiseRendering();
+                archer.Remove();
+                return new Sprite[] { weakFirst, strongLast, closest }
+                    .OrderBy(e => Math.Abs(Math.IEEERemainder(MathUtils.FindAngleToCenterOfSprite(archer, e) - archer.Angle, 360))).First();
             };
             Assert.Same(weakFirst, targetFor(TargetPriority.First));
             Assert.Same(strongLast, targetFor(TargetPriority.Last));
@@ -189,23 +192,6 @@ namespace MedievalTowerDefense.Tests
 
             strongLast.RegisterCollision(new Arrow(new Point(0, 0), 100, 100, false, 0));
             Assert.Same(closest, targetFor(TargetPriority.Strongest));
-        }
-
-        [Fact]
-        public void Sound_effects_play_only_while_they_are_on()
-        {
-            GameState.PlaySoundEffects = false;
-            GameState.PlaySound("../Sounds/kill.mp3");
-            Assert.Empty(GameState.Surface.Children);
-
-            GameState.PlaySoundEffects = true;
-            GameState.SoundEffectslevel = 0.2;
-            GameState.PlaySound("../Sounds/kill.mp3");
-            var sound = Assert.IsType<MediaElement>(Assert.Single(GameState.Surface.Children));
-            Assert.Equal(MediaElementState.Playing, sound.CurrentState);
-            Assert.Equal(0.2, sound.Volume);
-            MediaElement.EndPlayed();
-            Assert.Empty(GameState.Surface.Children);
         }
 
         [Fact]

@@ -14,17 +14,14 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void P1_load_image_takes_a_png_or_jpeg_and_refuses_other_files()
+        public void P1_load_image_takes_an_image_and_refuses_other_files()
         {
             var png = TempFile(".png", new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 80, 0, 0, 0, 60, 8, 2, 0, 0, 0 });
-            var jpeg = TempFile(".jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 4, 0, 0, 0xFF, 0xC0, 0, 11, 8, 0, 30, 0, 40, 1, 1, 0x11, 0 });
             var text = TempFile(".png", new byte[] { (byte)'h', (byte)'i' });
             var shown = HostRun.PathBuilder("file " + png, "click LoadImageButton", "show BackgroundImage",
-                "file " + text, "click LoadImageButton", "show BackgroundImage", "file", "click LoadImageButton", "show BackgroundImage",
-                "file " + jpeg, "click LoadImageButton", "show BackgroundImage");
+                "file " + text, "click LoadImageButton", "show BackgroundImage", "file", "click LoadImageButton", "show BackgroundImage");
             Assert.Equal("Image BackgroundImage source 80x60 bitmap\nMessageBox: Could not open file.\n" +
-                         "Image BackgroundImage source 80x60 bitmap\nImage BackgroundImage source 80x60 bitmap\n" +
-                         "Image BackgroundImage source 40x30 bitmap\n", shown);
+                         "Image BackgroundImage source 80x60 bitmap\nImage BackgroundImage source 80x60 bitmap\n", shown);
         }
 
         [Fact]

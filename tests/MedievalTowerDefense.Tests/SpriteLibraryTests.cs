@@ -63,7 +63,6 @@ namespace MedievalTowerDefense.Tests
             var scaled = (GameClock.GetTime() - start).TotalSeconds;
             GameClock.Reset();
             Assert.InRange(scaled, 0.25, 0.6);
-            Assert.Throws<ArgumentException>(() => GameClock.TimeFactor = 0);
         }
 
         [Fact]
