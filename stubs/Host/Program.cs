@@ -76,7 +76,7 @@ namespace Host
             }
             if (command == "file")
             {
-                OpenFileDialog.NextAnswer = words.Length > 1 ? line.Trim().Substring(4).Trim() : null;
+                OpenFileDialog.NextAnswer = words.Length > 1 ? Rest(line, 1) : null;
                 return;
             }
             if (command == "key")

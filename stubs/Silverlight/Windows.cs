@@ -156,6 +156,7 @@ namespace System.Windows
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
+
         /// <summary>Bindings below this element read their source from it; setting it updates them.</summary>
         public object DataContext
         {

@@ -200,20 +200,22 @@ namespace MedievalTowerDefense.Tests
             int over = 0;
             EventHandler<EventArgs> count = (s, e) => over++;
             GameState.GameIsOver += count;
-            try
+            Action playTheOnlyLevel = () =>
             {
                 GameState.ParseLevels("Level Only\nin 0 seconds 1 SnotRocket at 20 per second");
                 GameState.SetLevel(GameState.Levels[0]);
                 SpriteLibraryTests.RunFrames(1, () => GameState.Levels[0].HasEnded);
+            };
+            try
+            {
+                playTheOnlyLevel();
                 Assert.True(GameState.Levels[0].HasEnded);
                 Assert.Equal(0, over);
                 GameState.Enemies.Single().Remove();
                 SpriteLibraryTests.RunFrames(0.1);
                 Assert.Equal(1, over);
 
-                GameState.ParseLevels("Level Only\nin 0 seconds 1 SnotRocket at 20 per second");
-                GameState.SetLevel(GameState.Levels[0]);
-                SpriteLibraryTests.RunFrames(1, () => GameState.Levels[0].HasEnded);
+                playTheOnlyLevel();
                 GameState.LivesDisplay = new TextBlock();
                 GameState.Lives = 0;
                 GameState.Lives = -3;
