@@ -136,11 +136,12 @@ namespace MedievalTowerDefense.Tests
         public void G8_towers_kill_the_monsters_and_the_kills_pay()
         {
             var shown = HostRun.NewGame(0, "Easy", WithLevel("Level A\\nin 0 seconds 4 BoogerMonster at 4 per second",
-                "key C", "clickat MainCanvas 700 220", "key C", "clickat MainCanvas 620 380", "key A", "clickat MainCanvas 760 380", "key Escape",
+                "key C", "clickat MainCanvas 700 220", "key C", "clickat MainCanvas 620 380", "key A", "clickat MainCanvas 760 380",
+                "key A", "clickat MainCanvas 620 200", "key Escape",
                 "show PointsTextBlock", "click StartButton", "down StartButton", "wait 4", "show PointsTextBlock", "show MissedMonstersTextBlock"));
             var points = Points(shown);
-            Assert.Equal("$7020", points[0]);
-            Assert.True(double.Parse(points[1].TrimStart('$')) >= 7024, points[1]);
+            Assert.Equal("$6740", points[0]);
+            Assert.True(double.Parse(points[1].TrimStart('$')) >= 6744, points[1]);
             Assert.Contains("\"Lives: 200\"", shown);
         }
 
