@@ -53,7 +53,7 @@ namespace MedievalTowerDefense
         private void StreamMonstersPerSecondTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             double value;
-            if (double.TryParse(StreamMonstersPerSecondTextBox.Text, out value))
+            if (double.TryParse(StreamMonstersPerSecondTextBox.Text, out value) && value > 0)
             {
                 StreamPerSecond = value;
                 Timer.Interval = TimeSpan.FromSeconds(1.0D/StreamPerSecond);
@@ -69,14 +69,14 @@ namespace MedievalTowerDefense
         private bool CheckStreamPerSecond()
         {
             double value;
-            return (double.TryParse(StreamMonstersPerSecondTextBox.Text, out value));
+            return (double.TryParse(StreamMonstersPerSecondTextBox.Text, out value) && value > 0);
             
         }
 
         private void SendPerSecondTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             double value;
-            if (double.TryParse(SendPerSecondTextBox.Text, out value))
+            if (double.TryParse(SendPerSecondTextBox.Text, out value) && value > 0)
             {
                 SendButton.IsEnabled = CheckSendNumber();
                 SendPerSecond = value;
@@ -104,7 +104,7 @@ namespace MedievalTowerDefense
         private bool CheckSendPerSecond()
         {
             double value;
-            return (double.TryParse(SendPerSecondTextBox.Text, out value));
+            return (double.TryParse(SendPerSecondTextBox.Text, out value) && value > 0);
         }
 
         private bool CheckSendNumber()

@@ -259,6 +259,7 @@ namespace MedievalTowerDefense.Tests
         {
             var shown = HostRun.NewGame(0, "Easy", "key E ctrl alt shift", "click EditMonsters",
                 "type MonsterSender#0/SendTextBox 2", "click MonsterSender#0/SendButton",
+                "type MonsterSender#0/StreamMonstersPerSecondTextBox 0", "type MonsterSender#0/SendPerSecondTextBox 0", "show MonsterSender#0/SendButton",
                 "click MonsterSender#2/StreamCheckBox", "wait 1", "click MonsterSender#2/StreamCheckBox", "wait 0.5", "show MainCanvas",
                 "click MonsterSender#1/EditButton", "show MonsterDefaultsEditor", "type VelocityTextBox fast", "click MonsterDefaultsEditor/DoneButton",
                 "type VelocityTextBox 120", "click MonsterDefaultsEditor/DoneButton", "click MonsterSender#1/EditButton",
@@ -267,6 +268,7 @@ namespace MedievalTowerDefense.Tests
             var canvas = Between(shown, "Canvas MainCanvas", "MonsterDefaultsEditor");
             Assert.Equal(3, canvas.Split("BoogerMonster.png").Length);
             Assert.Equal(2, canvas.Split("SnotRocket.png").Length);
+            Assert.Contains("Button SendButton \"Send\" disabled", shown);
             Assert.Contains("TextBlock MonsterTypeTextBlock \"Sharpy\"", shown);
             Assert.Contains("MessageBox: Velocity is invalid", shown);
             Assert.Contains("TextBox VelocityTextBox text \"120\"", shown);
