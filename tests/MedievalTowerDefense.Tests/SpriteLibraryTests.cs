@@ -66,6 +66,22 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
+        public void L1_a_frame_after_a_hitch_never_moves_a_sprite_back()
+        {
+            GameClock.Reset();
+            var sprite = new TestSprite(new Canvas()) { VelocityInPixelsPerSecond = 100 };
+            foreach (var hitch in new[] { 600, 200 })
+            {
+                RunFrames(0.05);
+                var before = sprite.X;
+                Thread.Sleep(hitch);
+                RunFrames(0.05);
+                Assert.InRange(sprite.X, before, before + 20);
+            }
+            sprite.Remove();
+        }
+
+        [Fact]
         public void L2_footprints_scale_and_decide_hits()
         {
             var canvas = new Canvas();
@@ -76,6 +92,8 @@ namespace MedievalTowerDefense.Tests
             sprite.SetScale(2);
             Assert.Equal(new Rect(104, 58, 12, 8), sprite.FootPrint);
             Assert.Equal(new Point(110, 62), sprite.FootPrintCenter);
+            sprite.Angle = 90;
+            Assert.Equal(new Point(5, 6), new Point(sprite.RotateTransform.CenterX, sprite.RotateTransform.CenterY));
             Assert.True(sprite.HitsFootPrint(new Point(116, 66)));
             Assert.False(sprite.HitsFootPrint(new Point(117, 62)));
 

@@ -60,12 +60,12 @@ namespace SpriteLibrary
                 if (secondsSinceLastFrame > 0.5)
                 {
                     //deal with breakpoints
-                        LastTimeFetchActaulTime += TimeSpan.FromSeconds(secondsSinceLastFrame);
+                        LastTimeFetchReportedTime -= TimeSpan.FromSeconds(secondsSinceLastFrame);
                         secondsSinceLastFrame = 0;
                 }
                 else if (secondsSinceLastFrame > MaxFrameLengthInSeconds)
                 {
-                    LastTimeFetchActaulTime += TimeSpan.FromSeconds(
+                    LastTimeFetchReportedTime -= TimeSpan.FromSeconds(
                         secondsSinceLastFrame - MaxFrameLengthInSeconds);
                     secondsSinceLastFrame = MaxFrameLengthInSeconds;
                 }

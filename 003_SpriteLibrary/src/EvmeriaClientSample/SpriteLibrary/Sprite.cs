@@ -110,8 +110,7 @@ namespace SpriteLibrary
 				{
                     //set the visuals rotation angle to the sprites angle
                     RotateTransform.Angle = 360-value;
-                    RotateTransform.CenterX = Visual.ActualWidth / 2;
-                    RotateTransform.CenterY = Visual.ActualHeight / 2;
+                    SetRotationFocalPoint();
                 }
 			}
 		}
