@@ -16,11 +16,11 @@ namespace MedievalTowerDefense
         {
             InitializeComponent();
             // build the brush with the scaling and offset transforms
-            var s = new TransformGroup();
-            s.Children.Add(Scale);
-            s.Children.Add(Offset);
+            var transformGroup = new TransformGroup();
+            transformGroup.Children.Add(Scale);
+            transformGroup.Children.Add(Offset);
             ImageBrush.Stretch = Stretch.Uniform;
-            ImageBrush.Transform = s;
+            ImageBrush.Transform = transformGroup;
 
             // attach click event handler
             TopRectangle.MouseLeftButtonDown += new MouseButtonEventHandler(LayoutRoot_MouseLeftButtonDown);

@@ -131,9 +131,9 @@ namespace MedievalTowerDefense
             if (TowerSelectionType == null)
                 return false;
 
-            TowerDefault te = Defaults.GetTower(TowerSelectionType, 0);
+            TowerDefault towerDefault = Defaults.GetTower(TowerSelectionType, 0);
 
-            return GameState.Points >= te.Cost;
+            return GameState.Points >= towerDefault.Cost;
         }
 
         public void ProcessClick(Point p)

@@ -38,20 +38,20 @@ namespace MedievalTowerDefense.Controls
             if (tower != null)
             {
                 towerType = towerOrTowerType.GetType();
-                level = (towerOrTowerType as Tower).Level;
+                level = tower.Level;
             }
             else
             {
                 towerType = (Type)towerOrTowerType;
             }
-            var el = Defaults.GetTower(towerType, level);
-            NameTextBox.Text = el.Name;
-            Range.Text = "Range: " + el.Range.ToString();
-            Rate.Text = "Attacks/Sec.: " + el.AttackRate.ToString();
-            Peircing.Text = "Peircing: " + el.Peircing.ToString();
-            Damage.Text = "Damage: " + el.Damage.ToString();
+            var towerDefault = Defaults.GetTower(towerType, level);
+            NameTextBox.Text = towerDefault.Name;
+            Range.Text = "Range: " + towerDefault.Range.ToString();
+            Rate.Text = "Attacks/Sec.: " + towerDefault.AttackRate.ToString();
+            Peircing.Text = "Peircing: " + towerDefault.Peircing.ToString();
+            Damage.Text = "Damage: " + towerDefault.Damage.ToString();
             if (tower == null)
-                Cost.Text = "Cost: $" + el.Cost.ToString();
+                Cost.Text = "Cost: $" + towerDefault.Cost.ToString();
             else
                 Cost.Text = "Cost: $" + Defaults.CalculateTowerWorth(tower).ToString();
 

@@ -92,10 +92,10 @@ namespace SpriteLibrary
         /// </summary>
         public static DateTime GetTime()
         {
-             long difference = LastTimeFetchActaulTime.Ticks;
+             long lastFetchTicks = LastTimeFetchActaulTime.Ticks;
 
             LastTimeFetchActaulTime = DateTime.Now;
-            long gameTimeSinceLastFetch = LastTimeFetchActaulTime.Ticks - difference;
+            long gameTimeSinceLastFetch = LastTimeFetchActaulTime.Ticks - lastFetchTicks;
             LastTimeFetchReportedTime = new
                 DateTime(LastTimeFetchReportedTime.Ticks +
                (long)(gameTimeSinceLastFetch * TimeFactor));
