@@ -359,7 +359,7 @@ namespace MedievalTowerDefense
 
 		private void GameState_SelectedTowerChanged(object sender, EventArgs e)
 		{
-			TowerInfo.DisplayInfo((GameState.SelectedTower != null ? GameState.SelectedTower : null));
+			TowerInfo.DisplayInfo(GameState.SelectedTower);
 
 			if (GameState.SelectedTower != null && !TowerPlacementManager.CursorIsTower)
 			{

@@ -144,8 +144,7 @@ namespace MedievalTowerDefense
             if (currentCount < desiredCount)
             {
                 CreateMonster();
-                var newTuple = Tuple.Create(currentCount + 1, desiredCount);
-                Sender[timer] = newTuple;
+                Sender[timer] = Tuple.Create(currentCount + 1, desiredCount);
             }
             else
             {

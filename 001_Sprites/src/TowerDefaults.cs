@@ -18,7 +18,7 @@ namespace MedievalTowerDefense
 
         public TowerDefault Clone()
         {
-            var all = new TowerDefault
+            return new TowerDefault
                           {
                               Level = Level,
                               Cost = Cost,
@@ -29,7 +29,6 @@ namespace MedievalTowerDefense
                               Name = Name,
                               Peircing = Peircing
                           };
-            return all;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace MedievalTowerDefense
             DateTime now = GameClock.GetTime();
             if (NextMonsterDue <= now)
             {
-                Sprite monster = (Sprite)Activator.CreateInstance(MonsterType, PathAndZoneFactory.CurrentPath);
+                Activator.CreateInstance(MonsterType, PathAndZoneFactory.CurrentPath);
                 NextMonsterDue = now + TimeSpan.FromSeconds((1 / MonstersPerSecond));
                 MonstersCreatedSoFar++;
                 if (MonstersCreatedSoFar >= NumberOfMonsters)

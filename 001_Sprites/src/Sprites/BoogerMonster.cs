@@ -9,7 +9,7 @@ namespace MedievalTowerDefense.Sprites
     {
         public BoogerMonster(List<Point3d> path) : base(path)
         {
-            StateVisualProviders.Add(0, new VisualProvider(0, ImageSourceCache.GetImageSource("BoogerMonster")));
+            StateVisualProviders.Add(SpriteDrawState.Normal, new VisualProvider(0, ImageSourceCache.GetImageSource("BoogerMonster")));
             SetFootprint(7, 8, 47, 42);
             SetScale(Defaults.Scale);
             RotationalVelocityDegreesPerSecond = 400;
