@@ -35,7 +35,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G2_one_difficulty_is_selected_and_sets_the_costs()
+        public void One_difficulty_is_selected_and_sets_the_costs()
         {
             var shown = HostRun.NewGame(0, "Insane", "show TowerSelection/TowerButtonControl#0/CostTextBlock", "show MissedMonstersTextBlock");
             Assert.Contains("TextBlock CostTextBlock \"420\"", shown);
@@ -48,7 +48,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G3_next_and_back_walk_the_six_maps()
+        public void Next_and_back_walk_the_six_maps()
         {
             var shown = HostRun.Game("show backButton", "click nextButton", "show backButton", "click nextButton", "click nextButton",
                                      "click nextButton", "click nextButton", "click nextButton", "show NewGameControl/ImageRectangle", "show nextButton",
@@ -63,7 +63,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G4_start_loads_the_map_points_lives_and_the_first_level()
+        public void Start_loads_the_map_points_lives_and_the_first_level()
         {
             var shown = HostRun.NewGame(1, "Hard", "show MainCanvas", "show PointsTextBlock", "show MissedMonstersTextBlock",
                                         "show StartButton/LevelTextBlock", "show LevelAnecdotesTextBlock", "wait 1.1", "show LevelAnecdotesTextBlock");
@@ -77,7 +77,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G5_a_level_sends_its_waves_and_the_monsters_that_get_through_cost_lives()
+        public void A_level_sends_its_waves_and_the_monsters_that_get_through_cost_lives()
         {
             var shown = HostRun.NewGame(0, "Easy", WithLevel("Level A\\nin 0 seconds 2 SnotRocket at 4 per second\\nLevel B\\nin 0 seconds 1 Sharpy at 1 per second",
                 "click StartButton", "down StartButton", "show StartButton", "wait 4", "up StartButton",
@@ -92,7 +92,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G6_a_tower_type_is_chosen_shown_and_follows_the_mouse()
+        public void A_tower_type_is_chosen_shown_and_follows_the_mouse()
         {
             var shown = HostRun.NewGame(0, "Easy", "click TowerSelection/TowerButtonControl#0", "show TowerInfo",
                 "move MainCanvas 400 200", "show MainCanvas", "move MainCanvas 550 200", "show MainCanvas",
@@ -111,7 +111,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G7_a_click_places_an_affordable_tower_off_the_path_and_off_other_towers()
+        public void A_click_places_an_affordable_tower_off_the_path_and_off_other_towers()
         {
             var shown = HostRun.NewGame(0, "Easy", "key A", "clickat MainCanvas 400 200", "show PointsTextBlock",
                 "key K", "clickat MainCanvas 410 200", "clickat MainCanvas 550 200", "show PointsTextBlock",
@@ -133,7 +133,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G8_towers_kill_the_monsters_and_the_kills_pay()
+        public void Towers_kill_the_monsters_and_the_kills_pay()
         {
             var shown = HostRun.NewGame(0, "Easy", WithLevel("Level A\\nin 0 seconds 4 BoogerMonster at 4 per second",
                 "key C", "clickat MainCanvas 700 220", "key C", "clickat MainCanvas 620 380", "key A", "clickat MainCanvas 760 380",
@@ -146,7 +146,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G9_to_G12_a_placed_tower_is_selected_prioritised_upgraded_and_sold()
+        public void A_placed_tower_is_selected_prioritised_upgraded_and_sold()
         {
             var shown = HostRun.NewGame(0, "Easy", "key A", "clickat MainCanvas 400 160", "key K", "clickat MainCanvas 650 200",
                 "clickat MainCanvas 400 160", "show TowerInfo", "wait 0.05", "show MainCanvas",
@@ -169,7 +169,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G13_victory_after_the_last_level_and_defeat_at_no_lives_return_to_a_new_game()
+        public void Victory_after_the_last_level_and_defeat_at_no_lives_return_to_a_new_game()
         {
             var victory = HostRun.NewGame(0, "Easy", WithLevel("Level A\\nin 0 seconds 1 SnotRocket at 5 per second",
                 "click StartButton", "down StartButton", "wait 4.5", "up StartButton", "show VictoryControl",
@@ -187,7 +187,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G14_the_menu_pauses_and_leads_to_the_game_a_new_game_the_instructions_and_out()
+        public void The_menu_pauses_and_leads_to_the_game_a_new_game_the_instructions_and_out()
         {
             var shown = HostRun.NewGame(0, "Easy", "click StartButton", "click MenuButton", "wait 1.5", "show MainCanvas",
                 "click ReturnToGameButton", "wait 1.2", "show MainCanvas",
@@ -205,7 +205,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G15_the_bonus_zones_show_for_ten_seconds_or_until_pressed_again()
+        public void The_bonus_zones_show_for_ten_seconds_or_until_pressed_again()
         {
             var shown = HostRun.NewGame(0, "Easy", "click BonusZonesButton", "show MainCanvas", "click BonusZonesButton", "show MainCanvas",
                 "click BonusZonesButton", "wait 10.1", "show MainCanvas");
@@ -218,7 +218,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G16_music_plays_and_stops_and_the_sliders_set_the_volumes_of_the_music_and_the_effects()
+        public void Music_plays_and_stops_and_the_sliders_set_the_volumes_of_the_music_and_the_effects()
         {
             var shown = HostRun.Game("click MusicCheckBox", "wait 0.1", "show MusicPlayer", "slide MusicSlider 0.8", "show MusicPlayer",
                 "click MusicCheckBox", "show MusicPlayer");
@@ -238,13 +238,13 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G17_the_studio_logo_opens_the_studio_site()
+        public void The_studio_logo_opens_the_studio_site()
         {
             Assert.Equal("Navigate: http://studio.example _blank\n", HostRun.Game("click LogoImage"));
         }
 
         [Fact]
-        public void G18_developer_keys_add_money_start_the_next_level_and_show_the_editor()
+        public void Developer_keys_add_money_start_the_next_level_and_show_the_editor()
         {
             var shown = HostRun.NewGame(0, "Easy", "show EditMonsters", "key M ctrl alt shift", "key M", "show PointsTextBlock",
                 "key N ctrl alt shift", "show StartButton/StartTextBlock", "key E ctrl alt shift", "show EditMonsters");
@@ -255,7 +255,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G19_the_edit_panel_sends_streams_edits_monsters_and_sets_money()
+        public void The_edit_panel_sends_streams_edits_monsters_and_sets_money()
         {
             var shown = HostRun.NewGame(0, "Easy", "key E ctrl alt shift", "click EditMonsters",
                 "type MonsterSender#0/SendTextBox 2", "click MonsterSender#0/SendButton",
@@ -277,7 +277,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G20_the_level_editor_appends_waves_parses_and_resets_the_game()
+        public void The_level_editor_appends_waves_parses_and_resets_the_game()
         {
             var shown = HostRun.NewGame(0, "Easy", "key E ctrl alt shift", "click EditMonsters", "click LevelTesterButton",
                 "type WavesTextBox Level X\\n", "click HelperButtonPanel/Button#3", "show WavesTextBox", "click LevelEditorControl/DoneButton",
@@ -291,7 +291,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void G21_the_tower_defaults_editor_saves_the_first_level_of_a_tower()
+        public void The_tower_defaults_editor_saves_the_first_level_of_a_tower()
         {
             var shown = HostRun.NewGame(0, "Easy", "rightclick TowerSelection/TowerButtonControl#0", "show TowerDefaultsEditor/TowerTypeTextBlock",
                 "type CostTextBox zz", "click TowerDefaultsEditor/DoneButton", "type CostTextBox 99", "type PeircingTextBox 2",

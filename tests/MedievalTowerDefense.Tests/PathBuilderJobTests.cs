@@ -14,7 +14,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void P1_load_image_takes_an_image_and_refuses_other_files()
+        public void Load_image_takes_an_image_and_refuses_other_files()
         {
             var png = TempFile(".png", new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 80, 0, 0, 0, 60, 8, 2, 0, 0, 0 });
             var text = TempFile(".png", new byte[] { (byte)'h', (byte)'i' });
@@ -25,7 +25,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void P2_clicks_add_path_points_that_undo_and_clear_take_away()
+        public void Clicks_add_path_points_that_undo_and_clear_take_away()
         {
             var shown = HostRun.PathBuilder("clickat MainCanvas 100 50", "clickat MainCanvas 200 80", "clickat MainCanvas 300 90",
                 "show PointsTextBox", "click UndoButton", "show", "click ClearButton", "show MainCanvas", "show PointsTextBox");
@@ -38,7 +38,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void P3_the_slider_sets_a_whole_size_and_the_cursor_follows_the_mouse_until_it_leaves()
+        public void The_slider_sets_a_whole_size_and_the_cursor_follows_the_mouse_until_it_leaves()
         {
             var shown = HostRun.PathBuilder("slide SizeSlider 30.6", "show SizeSlider", "move MainCanvas 100 100", "show MainCanvas",
                 "clickat MainCanvas 100 100", "show PointsTextBox", "leave MainCanvas", "show MainCanvas");
@@ -49,7 +49,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void P4_in_zone_mode_a_drag_draws_a_zone()
+        public void In_zone_mode_a_drag_draws_a_zone()
         {
             var shown = HostRun.PathBuilder("click ZoneCheckBox", "drag MainCanvas 10 20 110 70", "show MainCanvas",
                 "drag MainCanvas 400 300 350 260", "show PointsTextBox");

@@ -34,7 +34,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L1_a_sprite_moves_to_its_destination_and_waits_while_the_clock_is_stopped()
+        public void A_sprite_moves_to_its_destination_and_waits_while_the_clock_is_stopped()
         {
             GameClock.Reset();
             var sprite = new TestSprite(new Canvas()) { VelocityInPixelsPerSecond = 300, RotationalVelocityDegreesPerSecond = 100000 };
@@ -54,7 +54,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L1_the_time_factor_scales_game_time()
+        public void The_time_factor_scales_game_time()
         {
             GameClock.Reset();
             var start = GameClock.GetTime();
@@ -66,7 +66,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L1_a_frame_after_a_hitch_never_moves_a_sprite_back()
+        public void A_frame_after_a_hitch_never_moves_a_sprite_back()
         {
             GameClock.Reset();
             var sprite = new TestSprite(new Canvas()) { VelocityInPixelsPerSecond = 100 };
@@ -82,7 +82,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L2_footprints_scale_and_decide_hits()
+        public void Footprints_scale_and_decide_hits()
         {
             var canvas = new Canvas();
             var sprite = new TestSprite(canvas) { X = 100, Y = 50 };
@@ -107,7 +107,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L3_a_provider_picks_frames_by_time_notifies_once_and_ends()
+        public void A_provider_picks_frames_by_time_notifies_once_and_ends()
         {
             GameClock.Reset();
             var images = new ImageSource[] { new BitmapImage(), new BitmapImage(), new BitmapImage() };
@@ -136,7 +136,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L4_an_adornment_keeps_to_its_parent_and_goes_with_it()
+        public void An_adornment_keeps_to_its_parent_and_goes_with_it()
         {
             GameClock.Reset();
             var canvas = new Canvas();
@@ -157,7 +157,7 @@ namespace MedievalTowerDefense.Tests
         }
 
         [Fact]
-        public void L5_math_utils_geometry()
+        public void MathUtils_geometry()
         {
             Assert.Equal(5, MathUtils.CalculateDistance(0, 0, 3, 4));
             Assert.Equal(45, MathUtils.FindAngleToPosition(0, 0, 1, -1), 6);

@@ -6,7 +6,7 @@ namespace MedievalTowerDefense.Tests
     public class StartTests
     {
         [Fact]
-        public void G1_the_game_starts_on_the_new_game_screen_over_the_map()
+        public void The_game_starts_on_the_new_game_screen_over_the_map()
         {
             var shown = HostRun.Game("show NewGameControl", "show TowerSelection", "show PointsTextBlock", "show MissedMonstersTextBlock");
             var selected = shown.IndexOf("Rectangle SelectedRectangle");
