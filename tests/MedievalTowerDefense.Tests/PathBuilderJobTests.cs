@@ -51,7 +51,7 @@ namespace MedievalTowerDefense.Tests
         [Fact]
         public void In_zone_mode_a_drag_draws_a_zone()
         {
-            var shown = HostRun.PathBuilder("click ZoneCheckBox", "drag MainCanvas 10 20 110 70", "show MainCanvas",
+            var shown = HostRun.PathBuilder("click ZoneCheckBox", "up MainCanvas 120 80", "drag MainCanvas 10 20 110 70", "show MainCanvas",
                 "drag MainCanvas 400 300 350 260", "show PointsTextBox");
             Assert.Contains("Rectangle stroke Red size 100x50 at 10,20", shown);
             Assert.Contains("TextBox PointsTextBox text \"10, 20, 100, 50\\n400, 300, 50, 40\\n\"", shown);

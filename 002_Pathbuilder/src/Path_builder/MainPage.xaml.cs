@@ -34,7 +34,10 @@ namespace PathBuilder
                 if ( dialog.ShowDialog( ).Value )
                 {            
                         BitmapImage image = new BitmapImage( );
-                        image.SetSource( dialog.File.OpenRead( ) );
+                        using ( Stream stream = dialog.File.OpenRead( ) )
+                        {
+                            image.SetSource( stream );
+                        }
                         BackgroundImage.Source = image;            
                 }
             }
@@ -82,7 +85,7 @@ namespace PathBuilder
         private void MainCanvas_MouseLeftButtonUp( object sender, MouseButtonEventArgs e )
         {
 
-            if ( ZoneCheckBox.IsChecked.Value )
+            if ( ZoneCheckBox.IsChecked.Value && MouseIsDown )
             {
                 MouseIsDown = false;
                 MainCanvas.ReleaseMouseCapture( );
