@@ -67,11 +67,14 @@ namespace MedievalTowerDefense
                 if (e.Key == Key.N)
                 {
                     NextLevel = GameState.GetNextLevel();
-                    StartButton.SetLevelName(NextLevel.Name);
-                    this.SetAnecdoteText(NextLevel.Text);
+                    if (NextLevel != null)
+                    {
+                        StartButton.SetLevelName(NextLevel.Name);
+                        this.SetAnecdoteText(NextLevel.Text);
 
-                    StartButton.Enable();
-                    StartButton_ButtonClicked(null, null);
+                        StartButton.Enable();
+                        StartButton_ButtonClicked(null, null);
+                    }
 
                     e.Handled = true;
                 }

@@ -62,7 +62,7 @@ namespace MedievalTowerDefense
             }
             else
             {
-                SendButton.IsEnabled = false;
+                Timer.Stop();
             }
         }
 
@@ -109,8 +109,8 @@ namespace MedievalTowerDefense
 
         private bool CheckSendNumber()
         {
-            double value;
-            return (double.TryParse(SendTextBox.Text, out value));
+            int value;
+            return (int.TryParse(SendTextBox.Text, out value));
         }
 
         private void StreamCheckBox_Checked(object sender, RoutedEventArgs e)

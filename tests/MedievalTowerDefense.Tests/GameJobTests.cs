@@ -247,11 +247,13 @@ namespace MedievalTowerDefense.Tests
         public void Developer_keys_add_money_start_the_next_level_and_show_the_editor()
         {
             var shown = HostRun.NewGame(0, "Easy", "show EditMonsters", "key M ctrl alt shift", "key M", "show PointsTextBlock",
-                "key N ctrl alt shift", "show StartButton/StartTextBlock", "key E ctrl alt shift", "show EditMonsters");
+                "key N ctrl alt shift", "show StartButton/StartTextBlock", "key E ctrl alt shift", "show EditMonsters",
+                "key N ctrl alt shift", "key N ctrl alt shift", "key N ctrl alt shift", "key N ctrl alt shift", "show StartButton/LevelTextBlock");
             Assert.StartsWith("No element: EditMonsters", shown);
             Assert.Contains("\"$10700\"", shown);
             Assert.Contains("StartTextBlock \"Speed Up...\"", shown);
             Assert.Contains("CheckBox EditMonsters [ ] \"Edit Monsters\"", shown);
+            Assert.EndsWith("LevelTextBlock \"Level 4\"\n", shown);
         }
 
         [Fact]
@@ -260,7 +262,9 @@ namespace MedievalTowerDefense.Tests
             var shown = HostRun.NewGame(0, "Easy", "key E ctrl alt shift", "click EditMonsters",
                 "type MonsterSender#0/SendTextBox 2", "click MonsterSender#0/SendButton",
                 "type MonsterSender#0/StreamMonstersPerSecondTextBox 0", "type MonsterSender#0/SendPerSecondTextBox 0", "show MonsterSender#0/SendButton",
-                "click MonsterSender#2/StreamCheckBox", "wait 1", "click MonsterSender#2/StreamCheckBox", "wait 0.5", "show MainCanvas",
+                "type MonsterSender#0/SendTextBox 2.5", "type MonsterSender#0/SendPerSecondTextBox 3", "show MonsterSender#0/SendButton",
+                "click MonsterSender#2/StreamCheckBox", "wait 1", "type MonsterSender#2/StreamMonstersPerSecondTextBox x", "show MonsterSender#2/SendButton",
+                "wait 1", "click MonsterSender#2/StreamCheckBox", "wait 0.5", "show MainCanvas",
                 "click MonsterSender#1/EditButton", "show MonsterDefaultsEditor", "type VelocityTextBox fast", "click MonsterDefaultsEditor/DoneButton",
                 "type VelocityTextBox 120", "click MonsterDefaultsEditor/DoneButton", "click MonsterSender#1/EditButton",
                 "show MonsterDefaultsEditor/VelocityTextBox", "click MonsterDefaultsEditor/CancelButton",
@@ -268,7 +272,8 @@ namespace MedievalTowerDefense.Tests
             var canvas = Between(shown, "Canvas MainCanvas", "MonsterDefaultsEditor");
             Assert.Equal(3, canvas.Split("BoogerMonster.png").Length);
             Assert.Equal(2, canvas.Split("SnotRocket.png").Length);
-            Assert.Contains("Button SendButton \"Send\" disabled", shown);
+            Assert.Equal(2, shown.Split("Button SendButton \"Send\" disabled").Length - 1);
+            Assert.Equal(1, shown.Split("Button SendButton \"Send\"\n").Length - 1);
             Assert.Contains("TextBlock MonsterTypeTextBlock \"Sharpy\"", shown);
             Assert.Contains("MessageBox: Velocity is invalid", shown);
             Assert.Contains("TextBox VelocityTextBox text \"120\"", shown);
