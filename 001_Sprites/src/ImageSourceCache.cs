@@ -70,7 +70,7 @@ namespace MedievalTowerDefense
             ImageSources.Add("FlailFrame8", new BitmapImage(new Uri("../Images/Flail/FlailFrame8.png", UriKind.Relative)));
             ImageSources.Add("FlailFrame9", new BitmapImage(new Uri("../Images/Flail/FlailFrame9.png", UriKind.Relative)));
             ImageSources.Add("FlailFrame10", new BitmapImage(new Uri("../Images/Flail/FlailFrame10.png", UriKind.Relative)));
-            ImageSources.Add("FlailFrame11", new BitmapImage(new Uri("../Images/Flail/FlailFrame1.png", UriKind.Relative)));
+            ImageSources.Add("FlailFrame11", new BitmapImage(new Uri("../Images/Flail/FlailFrame11.png", UriKind.Relative)));
             ImageSources.Add("FlailFrame12", new BitmapImage(new Uri("../Images/Flail/FlailFrame12.png", UriKind.Relative)));
 
             ImageSources.Add("BolasThrowerFrame1", new BitmapImage(new Uri("../Images/BolasThrower/BolasThrowerFrame1.png", UriKind.Relative)));

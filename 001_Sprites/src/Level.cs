@@ -68,11 +68,11 @@ namespace MedievalTowerDefense
             StartedWaves.Remove(wave);
             wave.IsOver -= Level_IsOver;
             if (Waves.Count == 0 && StartedWaves.Count == 0)
+            {
+                HasEnded = true;
                 if (LevelIsOver != null)
-                {
-                    HasEnded = true;
                     LevelIsOver(this, new EventArgs());
-                }
+            }
         }
 
 

@@ -134,14 +134,18 @@ namespace MedievalTowerDefense.Tests
         {
             var enemy = new BoogerMonster(PathAt(500, 30, 1));
             var fullWidth = enemy.FootPrint.Width;
+            Func<int> killSounds = () => GameState.Surface.Children.OfType<MediaElement>().Count(m => m.Source.OriginalString == "../Sounds/kill.mp3");
             enemy.RegisterCollision(new Arrow(new Point(0, 0), 100, 1, false, 0));
             Assert.Equal(2, enemy.Health);
             Assert.True(enemy.FootPrint.Width < fullWidth);
+            Assert.Equal(0, killSounds());
 
             GameState.Points = 0;
             enemy.RegisterCollision(new Arrow(new Point(0, 0), 100, 5, false, 0));
+            enemy.RegisterCollision(new Arrow(new Point(0, 0), 100, 5, false, 0));
             Assert.Equal(0, enemy.Health);
             Assert.Equal(SpriteInteractionState.Ignore, enemy.Interaction);
+            Assert.Equal(1, killSounds());
             SpriteLibraryTests.RunFrames(1, () => GameState.Points > 0);
             Assert.Equal(2, GameState.Points);
             Assert.DoesNotContain(enemy, GameState.Enemies);
@@ -167,6 +171,32 @@ namespace MedievalTowerDefense.Tests
             sharpy.RegisterCollision(new Bolas(new Point(0, 0), 100, 0));
             Assert.Equal(10, sharpy.Health);
             Assert.Equal(0.5, sharpy.Boost);
+        }
+
+        [Fact]
+        public void A_flail_swings_through_each_of_its_frames()
+        {
+            var flail = new Flail { X = 300, Y = 300 };
+            var center = flail.FootPrintCenter;
+            new BoogerMonster(new List<Point3d> { new Point3d(center.X - 80, center.Y, 1), new Point3d(center.X + 2000, center.Y, 1) });
+            var shown = new HashSet<string>();
+            Func<bool> allFrames = () =>
+            {
+                shown.UnionWith(GameState.Surface.Children.OfType<Image>().Select(i => "" + i.Source).Where(f => f.Contains("FlailFrame")));
+                return shown.Count == 12;
+            };
+            // The first swing comes 1.25 s after the flail is built; slowed down, each frame shows for 140 ms
+            SpriteLibraryTests.RunFrames(1.2);
+            GameClock.TimeFactor = 0.25;
+            try
+            {
+                SpriteLibraryTests.RunFrames(3, allFrames);
+            }
+            finally
+            {
+                GameClock.TimeFactor = 1;
+            }
+            Assert.Equal(Enumerable.Range(1, 12).Select(i => "../Images/Flail/FlailFrame" + i + ".png"), shown.OrderBy(f => f.Length).ThenBy(f => f));
         }
 
         [Fact]
@@ -206,6 +236,11 @@ namespace MedievalTowerDefense.Tests
                 GameState.SetLevel(GameState.Levels[0]);
                 SpriteLibraryTests.RunFrames(1, () => GameState.Levels[0].HasEnded);
             };
+            var unwatched = new Level(new List<Wave> { Wave.Parse("in 0 seconds 1 SnotRocket at 20 per second") });
+            unwatched.Start();
+            SpriteLibraryTests.RunFrames(1, () => { unwatched.Operate(); return unwatched.HasEnded; });
+            Assert.True(unwatched.HasEnded);
+            GameState.Enemies.Single().Remove();
             try
             {
                 playTheOnlyLevel();

@@ -155,15 +155,16 @@ namespace MedievalTowerDefense.Sprites
             // Are we being pelted?
             if (otherSprite is DamageInflictor)
             {
-                // Cool, but thankfully our projectile has some thickness, so we probably registered for jazillion shots.
-                PlayDeathSound();
-
                 // Damage duly noted.
                 var damageSprite = otherSprite as DamageInflictor;
                 Health = Math.Max(Health - damageSprite.Damage, 0.0);
 
                 if(Health <= 0.0)
                 {
+                    // Our projectiles have some thickness and keep coming, so only the killing hit plays the death sound.
+                    if (Interaction != SpriteInteractionState.Ignore)
+                        PlayDeathSound();
+
                     // Should be removed from the world, so no longer tracked or rendered.
                     Visual.Visibility = Visibility.Collapsed;
                     Interaction = SpriteInteractionState.Ignore;
@@ -176,6 +177,7 @@ namespace MedievalTowerDefense.Sprites
                 // A knock back from a bolas
                 if(otherSprite is Bolas) // Did we get a big knockback
                 {
+                    PlayKnockOutSound();
                     Boost = SlowDownFactor;
                     TimeLeftForSlowDown = SlowDownSeconds;
                     Stars.Show();
