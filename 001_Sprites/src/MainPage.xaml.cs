@@ -125,7 +125,7 @@ namespace MedievalTowerDefense
                 TowerSelection.Select(typeof(Sprites.BolasThrower));
             }
 
-            if (e.Key == Key.U)
+            if (e.Key == Key.U && !TowerPlacementManager.CursorIsTower)
             {
                 UpgradeButton_ButtonClicked(null, null);
             }

@@ -148,7 +148,7 @@ namespace MedievalTowerDefense.Tests
         [Fact]
         public void A_placed_tower_is_selected_prioritised_upgraded_and_sold()
         {
-            var shown = HostRun.NewGame(0, "Easy", "key A", "clickat MainCanvas 400 160", "key K", "clickat MainCanvas 650 200",
+            var shown = HostRun.NewGame(0, "Easy", "key A", "clickat MainCanvas 400 160", "key K", "key U", "clickat MainCanvas 650 200",
                 "clickat MainCanvas 400 160", "show TowerInfo", "wait 0.05", "show MainCanvas",
                 "click ClosestButton", "show BottomPanel",
                 "click UpgradeButton", "show PointsTextBlock", "show TowerInfo", "show BottomPanel/UpgradeButton",
